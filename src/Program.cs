@@ -1,0 +1,21 @@
+using System;
+using System.Windows.Forms;
+
+namespace Ixsalix
+{
+    static class Program
+    {
+        /// <summary>
+        /// The main entry point for the application.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            // This must run before any window is created, or it throws. False selects GDI text
+            // rendering for controls.
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new IxsalixMainForm());
+        }
+    }
+}
