@@ -1,13 +1,14 @@
 namespace Ixsalix
 {
     using System;
+    using System.IO;
     using System.Windows.Forms;
     using System.Xml;
 
     /// <summary>
     /// Application shell for the chart editor: holds the model, current file and path, dirty flag,
     /// editing state, and fixed-size undo, redo and recent-file stacks; also offers static helpers
-    /// for backslash-separated paths.
+    /// for paths separated by the platform's directory separator (a backslash on Windows).
     /// </summary>
     public class Application : IApplication
     {
@@ -100,7 +101,7 @@ namespace Ixsalix
             this.applicationPath = Application.GetPath(applicationExecutionPath);
             // The config file sits beside the executable with its last extension swapped, e.g.
             // "C:\\Tools\\app.exe" gives "C:\\Tools\\app.xml".
-            this.applicationConfigFileName = Application.ChangeExtension(applicationExecutionPath, ".xml");
+            this.applicationConfigFileName = Application.ChangeExtension(applicationExecutionPath, "xml");
             LoadXml(this.applicationConfigFileName);
 
         }
@@ -190,9 +191,9 @@ namespace Ixsalix
             }
             set
             {
-                // Only one trailing backslash is removed, so "C:\\Data\\" is stored as "C:\\Data"
-                // and callers can append "\\" + name.
-                if (value.EndsWith("\\"))
+                // Only one trailing separator is removed, so "C:\\Data\\" is stored as "C:\\Data"
+                // and callers can append the separator and a name.
+                if (value.EndsWith(Path.DirectorySeparatorChar.ToString()))
                 {
                     this.currentPath = value.Substring(0, value.Length - 1);
                 }
@@ -315,6 +316,10 @@ namespace Ixsalix
 
         public void SaveXml(string fileName)
         {
+            XmlDocument doc = new XmlDocument();
+            doc.AppendChild(doc.CreateXmlDeclaration("1.0", "", ""));
+            doc.AppendChild(CreateXml(doc));
+            doc.Save(fileName);
         }
 
         public void LoadXml()
@@ -322,8 +327,20 @@ namespace Ixsalix
             LoadXml(this.applicationConfigFileName);
         }
         
+        /// <summary>
+        /// With no settings file yet, the defaults stay.
+        /// </summary>
         public void LoadXml(string fileName)
         {
+            if (!File.Exists(fileName))
+            {
+                return;
+            }
+            XmlDocument doc = new XmlDocument();
+            doc.XmlResolver = null;
+            doc.Load(fileName);
+            // The declaration comes first, so the Application element is the last node.
+            Construct((XmlElement)doc.LastChild);
         }
         
          /// <summary>
@@ -395,7 +412,7 @@ namespace Ixsalix
             else
             {
                 saveFileDialog.InitialDirectory = this.CurrentPath;
-                saveFileDialog.FileName = this.CurrentPath + "\\" + defaultFileName;
+                saveFileDialog.FileName = this.CurrentPath + Path.DirectorySeparatorChar + defaultFileName;
             }
 
             if (fileFilter.Length > 0)
@@ -438,7 +455,7 @@ namespace Ixsalix
             else
             {
                 saveFileDialog.InitialDirectory = this.CurrentPath;
-                saveFileDialog.FileName = this.CurrentPath + "\\" + defaultFileName;
+                saveFileDialog.FileName = this.CurrentPath + Path.DirectorySeparatorChar + defaultFileName;
             }
 
             if (fileFilter.Length > 0)
@@ -706,7 +723,7 @@ namespace Ixsalix
         /// </summary>
         public static string GetPath(string file)
         {
-            string[] files = file.Split('\\');
+            string[] files = file.Split(Path.DirectorySeparatorChar);
 
             string path = "";
 
@@ -714,7 +731,7 @@ namespace Ixsalix
             {
                 if (ctr > 0)
                 {
-                    path += "\\";
+                    path += Path.DirectorySeparatorChar;
                 }
                 path += files[ctr];
             }
@@ -737,7 +754,7 @@ namespace Ixsalix
             }
             else
             {
-                files = file.Split('\\');
+                files = file.Split(Path.DirectorySeparatorChar);
 
                 if (files.Length > 0)
                 {
@@ -794,7 +811,7 @@ namespace Ixsalix
         /// </summary>
         public static string ChangeFileName(string file, string newFileName)
         {
-            string[] files = file.Split('\\');
+            string[] files = file.Split(Path.DirectorySeparatorChar);
 
             string result = "";
 
@@ -806,7 +823,7 @@ namespace Ixsalix
                 {
                     if (ctr > 0)
                     {
-                        result += "\\";
+                        result += Path.DirectorySeparatorChar;
                     }
                     result += files[ctr];
                 }
@@ -851,7 +868,7 @@ namespace Ixsalix
         /// </summary>
         public static string ChangePath(string file, string newPath)
         {
-            string endOfPath = newPath.EndsWith("\\") ? newPath.Substring(0, newPath.Length - 1) : newPath;
+            string endOfPath = newPath.EndsWith(Path.DirectorySeparatorChar.ToString()) ? newPath.Substring(0, newPath.Length - 1) : newPath;
 
             return file.Replace(Application.GetPath(file), endOfPath);
         }

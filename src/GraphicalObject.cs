@@ -335,6 +335,36 @@ namespace Ixsalix
         {
             get { return line3; }
         }
+        /// <summary>
+        /// Wraps Name into Line1 to Line3 of at most MAX_CHARACTER_LENGTH characters each, broken
+        /// at the last space that fits, or mid-word when there is none. Text past the third line is
+        /// not shown.
+        /// </summary>
+        public void CreateLinesForGraphics()
+        {
+            String[] lines = new String[3];
+            String rest = Name.Trim();
+            for (int i = 0; i < 3; i++)
+            {
+                if (rest.Length <= MAX_CHARACTER_LENGTH)
+                {
+                    lines[i] = rest;
+                    rest = "";
+                    continue;
+                }
+                int cut = rest.LastIndexOf(' ', MAX_CHARACTER_LENGTH);
+                if (cut <= 0)
+                {
+                    cut = MAX_CHARACTER_LENGTH;
+                }
+                lines[i] = rest.Substring(0, cut).TrimEnd();
+                rest = rest.Substring(cut).TrimStart();
+            }
+            line1 = lines[0];
+            line2 = lines[1];
+            line3 = lines[2];
+        }
+
         public List<String> ValueIds
         {
             get { return valueIds; }

@@ -1172,8 +1172,8 @@ namespace Ixsalix
 			this.graphicalPanelMain.DisplayPrintArea		= true;
 			// The print outline is sized from the default page settings, in the same way CmdPrint
 			// sizes a page tile.
-			this.graphicalPanelMain.PrintAreaSize			= new Size((int)(this.printDocumentDiagram.DefaultPageSettings.PrintableArea.Width - this.printDocumentDiagram.DefaultPageSettings.Margins.Left - this.printDocumentDiagram.DefaultPageSettings.Margins.Right),
-															 (int)(this.printDocumentDiagram.DefaultPageSettings.PrintableArea.Height - this.printDocumentDiagram.DefaultPageSettings.Margins.Top - this.printDocumentDiagram.DefaultPageSettings.Margins.Bottom));
+			this.graphicalPanelMain.PrintAreaSize			= new Size((int)(PrintableSize(this.printDocumentDiagram.DefaultPageSettings).Width - this.printDocumentDiagram.DefaultPageSettings.Margins.Left - this.printDocumentDiagram.DefaultPageSettings.Margins.Right),
+															 (int)(PrintableSize(this.printDocumentDiagram.DefaultPageSettings).Height - this.printDocumentDiagram.DefaultPageSettings.Margins.Top - this.printDocumentDiagram.DefaultPageSettings.Margins.Bottom));
 
 			// Event handling.
 			this.graphicalPanelMain.Message					+= new System.EventHandler(this.graphicalPanelMain_Message);
@@ -1954,8 +1954,8 @@ namespace Ixsalix
 			}
 
 			// Compute the width and height and initial page.
-			this.printWidth		= (int) this.printDocumentDiagram.DefaultPageSettings.PrintableArea.Width - this.printDocumentDiagram.DefaultPageSettings.Margins.Left - this.printDocumentDiagram.DefaultPageSettings.Margins.Right;
-			this.printHeight	= (int) this.printDocumentDiagram.DefaultPageSettings.PrintableArea.Height - this.printDocumentDiagram.DefaultPageSettings.Margins.Top - this.printDocumentDiagram.DefaultPageSettings.Margins.Bottom;
+			this.printWidth		= (int) PrintableSize(this.printDocumentDiagram.DefaultPageSettings).Width - this.printDocumentDiagram.DefaultPageSettings.Margins.Left - this.printDocumentDiagram.DefaultPageSettings.Margins.Right;
+			this.printHeight	= (int) PrintableSize(this.printDocumentDiagram.DefaultPageSettings).Height - this.printDocumentDiagram.DefaultPageSettings.Margins.Top - this.printDocumentDiagram.DefaultPageSettings.Margins.Bottom;
 			this.printLeft		= 0;
 			this.printTop		= 0;
 			
@@ -2205,7 +2205,7 @@ namespace Ixsalix
 		{
 			// Where to draw.
 			int left				= doc.DefaultPageSettings.Margins.Left;
-			int right				= (int) doc.DefaultPageSettings.PrintableArea.Width - left - doc.DefaultPageSettings.Margins.Right;
+			int right				= (int) PrintableSize(doc.DefaultPageSettings).Width - left - doc.DefaultPageSettings.Margins.Right;
 			System.Drawing.Font	font			= new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 12.0F);
 			g.DrawString(doc.DocumentName, font, System.Drawing.Brushes.Black, 0.0F, PRINT_HEADER_TEXT_TOP);
 			g.DrawLine(new System.Drawing.Pen(System.Drawing.Brushes.Black), 0, PRINT_HEADER_LINE_TOP, right, PRINT_HEADER_LINE_TOP);
@@ -2219,9 +2219,9 @@ namespace Ixsalix
 		{
 			// Where to draw.
 			int left				= doc.DefaultPageSettings.Margins.Left;
-			int right				= (int) doc.DefaultPageSettings.PrintableArea.Width - left - doc.DefaultPageSettings.Margins.Right;
+			int right				= (int) PrintableSize(doc.DefaultPageSettings).Width - left - doc.DefaultPageSettings.Margins.Right;
 			int top					= doc.DefaultPageSettings.Margins.Top;
-			int bottom				= (int) doc.DefaultPageSettings.PrintableArea.Height - top - doc.DefaultPageSettings.Margins.Bottom;
+			int bottom				= (int) PrintableSize(doc.DefaultPageSettings).Height - top - doc.DefaultPageSettings.Margins.Bottom;
 
 			System.Drawing.Font	font			= new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 12.0F);
 			g.DrawLine(new System.Drawing.Pen(System.Drawing.Brushes.Black), 0, bottom + PRINT_FOOTER_LINE_TOP, right, bottom + PRINT_FOOTER_LINE_TOP);
@@ -2230,6 +2230,16 @@ namespace Ixsalix
 			str						= "Page " + this.page;
 			System.Drawing.SizeF	size	= g.MeasureString(str, font);
 			g.DrawString(str, font, System.Drawing.Brushes.Black, right - (int)size.Width, (bottom + PRINT_FOOTER_TEXT_TOP));
+		}
+
+		/// <summary>
+		/// The page's printable area, or its whole paper size where the printer reports none (Mono
+		/// always reports 0x0, which would make the page tiles negative).
+		/// </summary>
+		private static System.Drawing.SizeF PrintableSize(System.Drawing.Printing.PageSettings settings)
+		{
+			if (settings.PrintableArea.IsEmpty) return new System.Drawing.SizeF(settings.PaperSize.Width, settings.PaperSize.Height);
+			return settings.PrintableArea.Size;
 		}
 
 		#endregion

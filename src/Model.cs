@@ -318,8 +318,8 @@ namespace Ixsalix
             doc.AppendChild(doc.CreateXmlDeclaration("1.0", "", ""));
             doc.AppendChild(CreateXml(doc));
             // Make sure the extension is still in the right place.
-            string ext = Windows.Application.GetExtension(fileName);
-            string newFileName = Windows.Application.ChangeFileName(fileName, Name+"."+ext);
+            string ext = Application.GetExtension(fileName);
+            string newFileName = Application.ChangeFileName(fileName, Name+"."+ext);
             doc.Save(newFileName);
         }
 
@@ -337,7 +337,7 @@ namespace Ixsalix
             // fail.
             Construct((XmlElement)doc.LastChild);
             // Although not part of serialization, we put the file name in the model name.
-            string name = Windows.Application.GetFilenameWithoutExtension(fileName);
+            string name = Application.GetFilenameWithoutExtension(fileName);
             Name = name;
         }
 
@@ -625,6 +625,7 @@ namespace Ixsalix
                             if (workingConnection.Source.Values[i].Text == workingConnection.Text)
                             {
                                 workingConnection.Source.Values[i] = workingConnection;
+                                workingConnection.Source.ValueIds[i] = obj.Id;
                                 break;
                             }
                         }

@@ -11,11 +11,11 @@ namespace Ixsalix
         [STAThread]
         static void Main()
         {
-            Application.EnableVisualStyles();
+            System.Windows.Forms.Application.EnableVisualStyles();
             // This must run before any window is created, or it throws. False selects GDI text
             // rendering for controls.
-            Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new IxsalixMainForm());
+            System.Windows.Forms.Application.SetCompatibleTextRenderingDefault(false);
+            System.Windows.Forms.Application.Run(new IxsalixMainForm());
         }
     }
 }

@@ -26,12 +26,12 @@ namespace Ixsalix.Windows
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
-            appName.Text = Application.ProductName;
-            revision.Text = "Rev: " + Application.ProductVersion;
-            this.Text = "About " + Application.ProductName;
+            appName.Text = System.Windows.Forms.Application.ProductName;
+            revision.Text = "Rev: " + System.Windows.Forms.Application.ProductVersion;
+            this.Text = "About " + System.Windows.Forms.Application.ProductName;
             // The year is taken when the dialog is built, not when the program was built.
             int year = System.DateTime.Now.Year;
-            copyRight.Text = "Copyright (c) " + year + " by " + Application.CompanyName + ".  All Rights Reserved.";
+            copyRight.Text = "Copyright (c) " + year + " by " + System.Windows.Forms.Application.CompanyName + ".  All Rights Reserved.";
         }
 
 		/// <summary>
