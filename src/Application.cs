@@ -920,7 +920,7 @@ namespace Ixsalix
 
                 this.model.Draw(graphics, 0, 0);
 
-                image.Save(fileName);
+                image.Save(fileName, System.Drawing.Imaging.ImageFormat.Bmp);
             }
             catch (System.Exception ex)
             {

@@ -1930,6 +1930,13 @@ namespace Ixsalix
 
 			// Fix up all the references in the paste buffer.
 			this.ReIdBuffer(tempBuffer);
+			// The copies went into the model under the ids they had before, so they are filed again
+			// under their new ones, which their arrows and CmdDelete look them up by.
+			foreach (KeyValuePair<string, GraphicalObject> pasted in tempBuffer)
+			{
+				this.app.Model.Objects.Remove(pasted.Key);
+				this.app.Model.Objects.Add(pasted.Value.Id, pasted.Value);
+			}
 			// The buffer is re-id'd after every paste. The next paste then gets ids that differ
 			// from the objects just added, and sits a further 20 units down and right.
 			this.ReIdBuffer(this.pasteBufferObjects);
