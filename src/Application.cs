@@ -123,8 +123,8 @@ namespace Ixsalix
                     case PROPERTY_CURRENTFILENAME:
                         CurrentFileName = childElement.InnerText;
                         break;
-                    // Entries are written newest first, so replaying them in document order pushes
-                    // the newest first and leaves it at the bottom of the stack.
+                    // Entries are written oldest first, so replaying them in document order leaves
+                    // the newest on top of the stack.
                     case PROPERTY_RECENTFILENAME:
                         PushRecentFilesStack(childElement.InnerText);
                         break;
@@ -277,8 +277,8 @@ namespace Ixsalix
         }
 
         /// <summary>
-        /// The current file name is not written, only the path and the recent files, from the top
-        /// (newest) down to index 0.
+        /// The current file name is not written, only the path and the recent files, from index 0
+        /// (oldest) up to the top (newest).
         /// </summary>
         public virtual void AddPropertiesXml(XmlDocument doc, XmlNode node)
         {
@@ -288,7 +288,7 @@ namespace Ixsalix
             element.InnerText = this.CurrentPath;
             node.AppendChild(element);
 
-            for (int ptr = recentFilesTos; ptr >= 0; ptr--)
+            for (int ptr = 0; ptr <= recentFilesTos; ptr++)
             {
                 element = doc.CreateElement(PROPERTY_RECENTFILENAME);
                 element.InnerText = this.recentFileStack[ptr];
@@ -886,10 +886,6 @@ namespace Ixsalix
             {
                 return "";
             }
-
-            // The dialog variant used above does not set CurrentFileName, so it is set here after
-            // the name is confirmed.
-            this.CurrentFileName = fileName;
 
             int bottom = 0;
             int right = 0;

@@ -493,8 +493,8 @@ namespace Ixsalix
             height = ImageHeight;
             width = ImageWidth + TEXT_SIZE + width;
             Pen p = new Pen(brush);
-            g.FillRectangle (backgroundBrush, left + ImageWidth, top, width - ImageWidth, height - 1);
-            g.DrawRectangle(p, left + ImageWidth, top, width - ImageWidth, height-1);
+            g.FillRectangle (backgroundBrush, left + ImageWidth - offSetX, top - offSetY, width - ImageWidth, height - 1);
+            g.DrawRectangle(p, left + ImageWidth - offSetX, top - offSetY, width - ImageWidth, height-1);
             if (this.Line1.Length > 0)
             {
                 g.DrawString(this.Line1, drawFont, brush, lineX[0], lineY[0]);

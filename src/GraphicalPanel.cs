@@ -395,20 +395,16 @@ namespace Ixsalix
             if (app.Model.ConntectionState != ConnectionState.Idle)
                 return;
 
-            IApplicationData ad;
-
             foreach (GraphicalObject obj in app.Model.Objects.Values)
             {
                 if (obj.WithinBlock(new Point(e.X, e.Y), zoomPercent, HorizontalScroll.Value, VerticalScroll.Value))
                 {
-                    // The model is copied before the dialog opens, so undo restores the state from
-                    // before the edit. The copy is pushed only if the dialog reports a change.
-                    ad = app.Model.Duplicate();
-                    
+                    // Like every other edit, the state after it is pushed, and only if the dialog
+                    // reports a change.
                     if (obj.ShowPropertiesDialog())
                     {
                         app.Dirty = true;
-                        app.PushUndoStack(ad);
+                        app.PushUndoStack(app.Model);
                         SendModelChanged();
                     }
                 }

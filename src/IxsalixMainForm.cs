@@ -1449,7 +1449,7 @@ namespace Ixsalix
 
 		private void graphicalPanelMain_ModelChanged(object sender, System.EventArgs e)
 		{
-			this.ProcessApplicationState();
+			this.CmdRefresh();
 		}
 
 		#endregion
@@ -1510,33 +1510,30 @@ namespace Ixsalix
 		private void ActionTreeViewDoubleClicked()
 		{
 			TreeNode			node		= this.treeViewMain.SelectedNode;
-			Model				oldModel;
 
 			if (node == null) return;
 			if (node.Tag == null) return;
 
 			if (node.Tag is Action)
 			{
-				oldModel					= new Model(this.app.Model);
 				ActionDialog dlg			= new ActionDialog((Action)node.Tag);
 				if (dlg.ShowDialog() == DialogResult.Cancel) return;
 				if (dlg.Changed)
 				{
 					this.app.Dirty				= true;
-					this.app.PushUndoStack(oldModel);
+					this.app.PushUndoStack(this.app.Model);
 
 					node.Text					= ((Action)node.Tag).Name;
 				}
 			}
 			else if (node.Tag is Condition)
 			{
-				oldModel					= new Model(this.app.Model);
 				ConditionDialog dlg		= new ConditionDialog((Condition)node.Tag);
 				if (dlg.ShowDialog() == DialogResult.Cancel) return;
 				if (dlg.Changed)
 				{
 					this.app.Dirty				= true;
-					this.app.PushUndoStack(oldModel);
+					this.app.PushUndoStack(this.app.Model);
 
 					node.Text					= ((Condition)node.Tag).Name;
 				}
@@ -1885,7 +1882,9 @@ namespace Ixsalix
 			this.app.Model.Construct();
 			this.app.Model.Name			= model.Name;
 			this.app.Model.Description	= model.Description;
+			// As in Open, the new model becomes the first entry of the reset undo history.
 			this.app.ClearUndoStack();
+			this.app.PushUndoStack(this.app.Model);
 
 			string curPath			= this.app.CurrentPath;
 			this.app.CurrentFileName	= "";
@@ -1907,11 +1906,11 @@ namespace Ixsalix
 
 			string filename			= this.app.AcquireOpenFileName("Open Decision Model", "", "Knowledge Base (*.kbs)|*.kbs|All Files (*.*)|*.*");
 			if (filename.Length == 0) return;
+			// Open drops the file from the recent list again if it cannot be read.
+			this.app.PushRecentFilesStack(filename);
 			this.Open(filename, false);
 
 			this.CmdRefresh();
-
-			this.app.PushRecentFilesStack(filename);
 		}
 
 		private void CmdPaste()
@@ -1928,8 +1927,10 @@ namespace Ixsalix
 				tempBuffer.Add(graphicalObject.Id, graphicalObject);
 			}
 
-			// Fix up all the references in the paste buffer.
+			// Fix up all the references in the paste buffer. Arrows to objects left out of it are
+			// dropped, so the conditions are examined again.
 			this.ReIdBuffer(tempBuffer);
+			this.app.Model.ExamineComplete();
 			// The copies went into the model under the ids they had before, so they are filed again
 			// under their new ones, which their arrows and CmdDelete look them up by.
 			foreach (KeyValuePair<string, GraphicalObject> pasted in tempBuffer)
@@ -1953,7 +1954,9 @@ namespace Ixsalix
 		/// </summary>
 		private void CmdPrint()
 		{
-			// Compute the size of the model.
+			// Compute the size of the model as it is now.
+			this.printSizeX		= 0;
+			this.printSizeY		= 0;
 			foreach (GraphicalObject obj in this.app.Model.Objects.Values)
 			{
 				if (obj.Bottom > this.printSizeY)		this.printSizeY	= obj.Bottom;

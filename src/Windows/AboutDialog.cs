@@ -135,11 +135,12 @@ namespace Ixsalix.Windows
 		#endregion
         #region Callbacks
         /// <summary>
-        /// OK is also the AcceptButton, so Enter lands here. Hiding ends a ShowDialog call and
-        /// leaves the form reusable.
+        /// OK is also the AcceptButton, so Enter lands here. Setting DialogResult ends a ShowDialog
+        /// call and enables its owner again; hiding leaves the form reusable.
         /// </summary>
         private void ok_Click(object sender, System.EventArgs e)
         {
+            this.DialogResult = DialogResult.OK;
             this.Hide();
         }
         #endregion

@@ -261,13 +261,24 @@ namespace Ixsalix.Tests
                 Mouse(form, "OnMouseDoubleClick", approve.Left + 5, approve.Top + 5);
                 Assert.Equal("Grant", approve.Name);
                 Assert.True(App(form).Dirty);
+                Assert.Equal(new[] { "Grant" }, Tree(form, 1));
+                TreeView tree = Ui.Get<TreeView>(form, "treeViewMain");
+                tree.SelectedNode = tree.Nodes[1].Nodes[0];
+                Ui.When<ActionDialog>(d => { Ui.Type(d, "textBoxName", "Give"); Ui.Click(d, "buttonOk"); });
+                Ui.Call(form, "treeViewMain_DoubleClick", tree, EventArgs.Empty);
                 Ui.When<ModelDialog>(d => { Ui.Type(d, "textBoxDescription", "Who gets a loan"); Ui.Click(d, "buttonOk"); });
                 Ui.Click(form, "menuItemProperties");
+                Ui.Click(form, "menuItemUndo");
+                Assert.Equal("", App(form).Model.Description);
+                Ui.Click(form, "menuItemRedo");
                 Assert.Equal("Who gets a loan", App(form).Model.Description);
+                foreach (string name in new[] { "Give", "Grant", "Approve" })
+                {
+                    Ui.Click(form, "menuItemUndo");
+                    Assert.Equal(new[] { name }, Tree(form, 1));
+                }
                 Ui.Click(form, "menuItemUndo");
-                Ui.Click(form, "menuItemUndo");
-                Assert.Equal("Approve", App(form).Model.Actions.Single().Name);
-                Assert.Equal(new[] { "Approve" }, Tree(form, 1));
+                Assert.Empty(App(form).Model.Actions);
             });
         }
 
@@ -319,6 +330,7 @@ namespace Ixsalix.Tests
                 Assert.NotEqual(age.Id, copy.Id);
                 Assert.Same(approveCopy, copy.Values[0].Destination);
                 Assert.Null(copy.Values[1].Destination);
+                Assert.False(copy.Complete);
                 Action decline = model.Actions.Single(a => a.Name == "Decline");
                 Click(form, decline);
                 Ui.Click(form, "menuItemDelete");
@@ -387,6 +399,7 @@ namespace Ixsalix.Tests
                 Ui.WhenMessage(message, DialogResult.OK);
                 Ui.Click(form, "menuItemOpen");
                 Assert.StartsWith("Could not open the file, " + broken + ".", message[0]);
+                Assert.Equal(new[] { file }, App(form).GetRecentFileList());
                 Assert.Equal(new[] { "Age" }, Tree(form, 0));
             });
         }
@@ -426,13 +439,18 @@ namespace Ixsalix.Tests
         public void SaveDiagram_WritesABitmapOfTheDiagram()
         {
             string file = Path.Combine(Path.GetTempPath(), "ixsalix-diagram.bmp");
+            string saved = Path.ChangeExtension(file, "kbs");
             File.Delete(file);
+            File.Delete(saved);
             With(form =>
             {
                 Decision(form);
                 Ui.WhenFile(file);
                 Ui.Click(form, "menuItemSaveDiagram");
                 Assert.Equal("Image saved.", Status(form));
+                Ui.WhenFile(saved);
+                Ui.Click(form, "menuItemSave");
+                Assert.True(File.Exists(saved));
                 Model model = App(form).Model;
                 using (Bitmap image = new Bitmap(file))
                 {
@@ -451,14 +469,26 @@ namespace Ixsalix.Tests
             {
                 Decision(form);
                 Action approve = App(form).Model.Actions.First();
+                int left = approve.Left;
                 approve.Left = 900;
                 System.Drawing.Printing.PrintDocument document = Ui.Get<System.Drawing.Printing.PrintDocument>(form, "printDocumentDiagram");
+                System.Drawing.Printing.PrintController printer = document.PrintController;
+                System.Drawing.Printing.PreviewPrintController preview = new System.Drawing.Printing.PreviewPrintController();
+                document.PrintController = preview;
+                Ui.When(f => f.Text == "Print", f => Ui.Press(f, "OK"));
+                Ui.Click(form, "menuItemPrint");
+                Assert.Equal("Loans Diagram", document.DocumentName);
+                Assert.Equal(2, preview.GetPreviewPageInfo().Length);
+                Bitmap page = (Bitmap)preview.GetPreviewPageInfo()[1].Image;
+                int x = approve.Left - Ui.Get<int>(form, "printWidth") + approve.ImageWidth + 3;
+                Assert.Equal(GraphicalObject.COLOR_ANSWER.ToArgb(), page.GetPixel(x, approve.Top + 40).ToArgb());
+                approve.Left = left;
+                document.PrintController = printer;
                 int pages = 0;
                 document.PrintPage += (s, e) => pages++;
                 Ui.When(f => f.Text == "Print", f => Ui.Press(f, "OK"));
                 Ui.Click(form, "menuItemPrint");
-                Assert.Equal("Loans Diagram", document.DocumentName);
-                Assert.Equal(2, pages);
+                Assert.Equal(1, pages);
                 Assert.Equal(new System.Drawing.Printing.PrinterSettings().PrinterName, document.PrinterSettings.PrinterName);
             });
         }
@@ -534,6 +564,7 @@ namespace Ixsalix.Tests
                     Ui.Click(d, "ok");
                 });
                 Ui.Click(form, "menuItemAbout");
+                Assert.True(form.Enabled);
                 Assert.Equal(new[] { "Ixsalix", "Rev: 1.0.0", "Copyright (c) " + DateTime.Now.Year + " by Ixsalix.  All Rights Reserved." }, text);
             });
         }
@@ -569,6 +600,13 @@ namespace Ixsalix.Tests
                 Application next = new Application("Ixsalix", "1", System.Windows.Forms.Application.ExecutablePath);
                 Assert.Equal(folder, next.CurrentPath);
                 Assert.Equal(new[] { file }, next.GetRecentFileList());
+                next.PushRecentFilesStack(Path.Combine(folder, "Bank.kbs"));
+                for (int restart = 0; restart < 2; restart++)
+                {
+                    next.SaveXml();
+                    next = new Application("Ixsalix", "1", System.Windows.Forms.Application.ExecutablePath);
+                    Assert.Equal(new[] { Path.Combine(folder, "Bank.kbs"), file }, next.GetRecentFileList());
+                }
             }
             finally { File.Delete(settings); }
         }
