@@ -2078,6 +2078,7 @@ namespace Ixsalix
 				this.app.PushRecentFilesStack(this.app.CurrentFileName);
 				this.app.Dirty		= false;
 				this.messageStatusBar.Message		= "File saved.";
+				this.ProcessApplicationState();
 			}
 			catch (Exception ex)
 			{
@@ -2388,9 +2389,22 @@ namespace Ixsalix
 					this.buttonZoomOut.Enabled		= false;
 					break;
 			}
-			// The recent-files menu entries are hidden in every state.
-			this.menuItemRecentFilesDivider.Visible = false;
-			this.menuItemRecentFiles.Visible		= false;
+			// The recent-files entries name the recent files, newest first; the divider and the
+			// submenu show only when there are any.
+			string[] recentFiles	= this.app.GetRecentFileList();
+			if (recentFiles == null) recentFiles = new string[0];
+			this.menuItemRecentFilesDivider.Visible = recentFiles.Length > 0;
+			this.menuItemRecentFiles.Visible		= recentFiles.Length > 0;
+			for (int ctr = 0; ctr < this.menuItemRecentFiles.DropDownItems.Count; ctr++)
+			{
+				ToolStripItem item		= this.menuItemRecentFiles.DropDownItems[ctr];
+				item.Visible			= ctr < recentFiles.Length;
+				if (ctr < recentFiles.Length)
+				{
+					item.Tag			= recentFiles[ctr];
+					item.Text			= Ixsalix.Application.GetFilename(recentFiles[ctr]);
+				}
+			}
 		}
 
 		/// <summary>

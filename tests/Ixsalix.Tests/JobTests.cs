@@ -610,5 +610,45 @@ namespace Ixsalix.Tests
             }
             finally { File.Delete(settings); }
         }
+
+        [Fact]
+        public void RecentFiles_ListNewestFirstOpenTheChosenOneAndDropAnUnreadableOne()
+        {
+            File.Delete(Application.ChangeExtension(System.Windows.Forms.Application.ExecutablePath, "xml"));
+            string folder = Path.Combine(Path.GetTempPath(), "ixsalix-recent");
+            Directory.CreateDirectory(folder);
+            string loan = Path.Combine(folder, "Loan.kbs"), bank = Path.Combine(folder, "Bank.kbs");
+            File.Delete(loan);
+            File.Delete(bank);
+            With(form =>
+            {
+                Func<string[]> recent = () => Ui.Get<ToolStripMenuItem>(form, "menuItemRecentFiles").DropDownItems.Cast<ToolStripItem>().Where(i => i.Available).Select(i => i.Text).ToArray();
+                Assert.False(Ui.Get<ToolStripItem>(form, "menuItemRecentFilesDivider").Available || Ui.Get<ToolStripItem>(form, "menuItemRecentFiles").Available);
+                Decision(form);
+                Ui.WhenFile(loan);
+                Ui.Click(form, "menuItemSaveAs");
+                NewModel(form, "Bank");
+                AddCondition(form, "Balance", "Low", "High");
+                Ui.WhenFile(bank);
+                Ui.Click(form, "menuItemSaveAs");
+                Assert.Equal(new[] { "Bank.kbs", "Loan.kbs" }, recent());
+                Assert.True(Ui.Get<ToolStripItem>(form, "menuItemRecentFilesDivider").Available && Ui.Get<ToolStripItem>(form, "menuItemRecentFiles").Available);
+                AddAction(form, "Fee");
+                string[] message = new string[1];
+                Ui.WhenMessage(message, DialogResult.Cancel);
+                Ui.Click(form, "menuItemRecentFile2");
+                Assert.StartsWith("The model has changed", message[0]);
+                Assert.Equal(new[] { "Balance" }, Tree(form, 0));
+                Ui.WhenMessage(message, DialogResult.No);
+                Ui.Click(form, "menuItemRecentFile2");
+                Assert.Equal(new[] { "Age" }, Tree(form, 0));
+                Assert.Equal(loan, App(form).CurrentFileName);
+                File.Delete(bank);
+                Ui.WhenMessage(message, DialogResult.OK);
+                Ui.Click(form, "menuItemRecentFile1");
+                Assert.StartsWith("Could not open the file, " + bank + ".", message[0]);
+                Assert.Equal(new[] { "Loan.kbs" }, recent());
+            });
+        }
     }
 }
