@@ -120,12 +120,14 @@ namespace Ixsalix
         /// </summary>
         public override bool ShowPropertiesDialog()
         {
-            ActionDialog dialog = new ActionDialog(this);
-            if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.Cancel)
+            using (ActionDialog dialog = new ActionDialog(this))
             {
-                return false;
+                if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.Cancel)
+                {
+                    return false;
+                }
+                return dialog.Changed;
             }
-            return dialog.Changed;
         }
 
         public override GraphicalObject Copy()

@@ -901,9 +901,9 @@ namespace Ixsalix
                 }
             }
 
-            System.Drawing.Image image;
-            System.Drawing.Graphics graphics;
-            System.Drawing.Pen pen;
+            System.Drawing.Image image = null;
+            System.Drawing.Graphics graphics = null;
+            System.Drawing.Pen pen = null;
 
             try
             {
@@ -921,6 +921,12 @@ namespace Ixsalix
             catch (System.Exception ex)
             {
                 return "Could not save the file.  " + ex.Message;
+            }
+            finally
+            {
+                if (pen != null) pen.Dispose();
+                if (graphics != null) graphics.Dispose();
+                if (image != null) image.Dispose();
             }
             return "";
         }

@@ -140,12 +140,14 @@ namespace Ixsalix
         /// </summary>
         public override bool ShowPropertiesDialog()
         {
-            ConditionDialog dialog = new ConditionDialog(this);
-            if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.Cancel)
+            using (ConditionDialog dialog = new ConditionDialog(this))
             {
-                return false;
+                if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.Cancel)
+                {
+                    return false;
+                }
+                return dialog.Changed;
             }
-            return dialog.Changed;
         }
 
         public override GraphicalObject Copy()

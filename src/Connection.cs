@@ -72,6 +72,7 @@ namespace Ixsalix
 			brush = Brushes.Red;
 			g.DrawLine(pen, start_end_points[0], start_end_points[1], 
 			           start_end_points[2], start_end_points[3]);
+			pen.Dispose();
 			
 			// the influnce arrow is draw seperately from the connections
 			Rectangle rect = new Rectangle(handeArc_x - 25, handeArc_y - 25, 50, 50);
@@ -101,8 +102,9 @@ namespace Ixsalix
 			// Midpoint with integer division. The label's top-left corner sits there.
 			int center_x = start_end_points[0] + ((start_end_points[2] - start_end_points[0]) / 2);
 			int center_y = start_end_points[1] + ((start_end_points[3] - start_end_points[1]) / 2);
-			Font font = new Font("Courrier New", 10.0f);
+			Font font = new Font("Courier New", 10.0f);
 			g.DrawString(Text, font, brush, center_x, center_y);
+			font.Dispose();
 		}
 		/// <summary>
 		/// Draws against Destination with all points shifted back by the offset. A selected
@@ -136,6 +138,7 @@ namespace Ixsalix
 			
 			g.DrawLine(pen, start_end_points[0], start_end_points[1], 
 			           start_end_points[2], start_end_points[3]);
+			pen.Dispose();
 			       
 			// the influnce arrow is draw seperately from the connections
 			Rectangle rect = new Rectangle(handeArc_x - 25, handeArc_y - 25, 50, 50);
@@ -158,8 +161,9 @@ namespace Ixsalix
 			}
 			int center_x = start_end_points[0] + ((start_end_points[2] - start_end_points[0])/2);
 			int center_y = start_end_points[1] + ((start_end_points[3] - start_end_points[1])/2);
-			Font font = new Font("Courrier New", 10.0f);
+			Font font = new Font("Courier New", 10.0f);
 			g.DrawString(Text, font, brush, center_x, center_y);
+			font.Dispose();
 		}
 		
 		public bool WithinBlock(Point point, float zoomPercent , int horizontalScroll, int verticalScroll)

@@ -35,7 +35,7 @@ namespace Ixsalix
         public static readonly Color COLOR_ERROR = Color.Pink;
         public const int TEXT_SPACE = 5;
         public const int TEXT_SIZE = 10;
-        public const String TEXT_FONT_NAME = "Courrier New";
+        public const String TEXT_FONT_NAME = "Courier New";
         private const int MAX_CHARACTER_LENGTH = 25;
         private static int nextIndex = 0;
         /// <summary>
@@ -74,6 +74,7 @@ namespace Ixsalix
 
         public GraphicalObject(XmlElement element)
         {
+            Construct();
             Construct(element);
         }
 
@@ -446,7 +447,9 @@ namespace Ixsalix
             Draw(g, component, 0, 0);
             if (Selected == true)
             {
-                g.DrawRectangle(new Pen(SELECTED_BRUSH, 1), Left, Top, Width, Height);
+                Pen pen = new Pen(SELECTED_BRUSH, 1);
+                g.DrawRectangle(pen, Left, Top, Width, Height);
+                pen.Dispose();
             }
         }
 
@@ -507,6 +510,9 @@ namespace Ixsalix
             {
                 g.DrawString(this.Line3, drawFont, brush, lineX[2], lineY[2]);
             }
+            drawFont.Dispose();
+            p.Dispose();
+            if (backgroundBrush != SELECTED_BACKGROUND_BRUSH) backgroundBrush.Dispose();
         }
 
         public virtual void DrawImage(Graphics g)

@@ -154,6 +154,9 @@ namespace Ixsalix
 
             if (app.State != ApplicationState.AddingConnection)
             {
+                // All selected objects snap from the point held before this move, so each moves by
+                // the same grid steps.
+                Point snapFrom = previousMousePos;
                 foreach (GraphicalObject obj in app.Model.Objects.Values)
                 {
                     if (obj.Selected)
@@ -168,19 +171,19 @@ namespace Ixsalix
                             x = obj.Left;
                             y = obj.Top;
 
-                            d = lastMousePos.X - previousMousePos.X;
+                            d = lastMousePos.X - snapFrom.X;
 
                             if (Math.Abs(d) > GridSize)
                             {
-                                x = (obj.Left + lastMousePos.X - previousMousePos.X) / GridSize * GridSize;
+                                x = (obj.Left + lastMousePos.X - snapFrom.X) / GridSize * GridSize;
                                 previousMousePos.X = lastMousePos.X;
                             }
 
-                            d = lastMousePos.Y - previousMousePos.Y;
+                            d = lastMousePos.Y - snapFrom.Y;
 
                             if (Math.Abs(d) > GridSize)
                             {
-                                y = (obj.Top + lastMousePos.Y - previousMousePos.Y) / GridSize * GridSize;
+                                y = (obj.Top + lastMousePos.Y - snapFrom.Y) / GridSize * GridSize;
                                 previousMousePos.Y = lastMousePos.Y;
                             }
                         }
@@ -489,6 +492,11 @@ namespace Ixsalix
             app.Model.Draw(e.Graphics,
                 points[0].X + (int)(HorizontalScroll.Value / zoomPercent),
                 points[0].Y + (int)(VerticalScroll.Value / zoomPercent));
+
+            printAreaFont.Dispose();
+            printAreaBrush.Dispose();
+            gridPen.Dispose();
+            tempMatrix.Dispose();
         }
 
         private void GraphicalPanel_Scroll(object sender, ScrollEventArgs e)

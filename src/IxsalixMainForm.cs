@@ -47,6 +47,8 @@ namespace Ixsalix
 		private TreeNode		conditionNode;
 		private int				splitterDifference;
 		private Dictionary<string, GraphicalObject> pasteBufferObjects;
+		// The state the run tab was entered from, Initial when no model is open.
+		private ApplicationState	designState;
 
 		// Private printing related instance variables
 		private int				page;
@@ -1488,7 +1490,8 @@ namespace Ixsalix
 		/// <summary>
 		/// Any pending connection is ended first, so the model is not left mid-connection when the
 		/// state is overwritten. Tab 0 is the design tab and tab 1 is the run tab. Entering the run
-		/// tab always restarts execution.
+		/// tab always restarts execution. Back on the design tab the state is the one the run tab
+		/// was entered from, unless a model was opened there.
 		/// </summary>
 		private void ActionTabChanged()
 		{
@@ -1496,10 +1499,11 @@ namespace Ixsalix
 
 			if (this.tabControlMain.SelectedIndex == 0)
 			{
-				this.app.State = ApplicationState.Editing;
+				if (this.app.State == ApplicationState.Solution) this.app.State = this.designState;
 			}
 			else if (this.tabControlMain.SelectedIndex == 1)
 			{
+				this.designState = this.app.State;
 				this.app.State = ApplicationState.Solution;
 				this.CmdExecuteRestart();
 			}
@@ -1516,26 +1520,30 @@ namespace Ixsalix
 
 			if (node.Tag is Action)
 			{
-				ActionDialog dlg			= new ActionDialog((Action)node.Tag);
-				if (dlg.ShowDialog() == DialogResult.Cancel) return;
-				if (dlg.Changed)
+				using (ActionDialog dlg			= new ActionDialog((Action)node.Tag))
 				{
-					this.app.Dirty				= true;
-					this.app.PushUndoStack(this.app.Model);
+					if (dlg.ShowDialog() == DialogResult.Cancel) return;
+					if (dlg.Changed)
+					{
+						this.app.Dirty				= true;
+						this.app.PushUndoStack(this.app.Model);
 
-					node.Text					= ((Action)node.Tag).Name;
+						node.Text					= ((Action)node.Tag).Name;
+					}
 				}
 			}
 			else if (node.Tag is Condition)
 			{
-				ConditionDialog dlg		= new ConditionDialog((Condition)node.Tag);
-				if (dlg.ShowDialog() == DialogResult.Cancel) return;
-				if (dlg.Changed)
+				using (ConditionDialog dlg		= new ConditionDialog((Condition)node.Tag))
 				{
-					this.app.Dirty				= true;
-					this.app.PushUndoStack(this.app.Model);
+					if (dlg.ShowDialog() == DialogResult.Cancel) return;
+					if (dlg.Changed)
+					{
+						this.app.Dirty				= true;
+						this.app.PushUndoStack(this.app.Model);
 
-					node.Text					= ((Condition)node.Tag).Name;
+						node.Text					= ((Condition)node.Tag).Name;
+					}
 				}
 			}
 
@@ -1779,7 +1787,8 @@ namespace Ixsalix
 
 		/// <summary>
 		/// After a download the file name is cleared and the previous path restored. A later Save
-		/// then goes through Save As instead of targeting the address.
+		/// then goes through Save As instead of targeting the address. A failed download leaves
+		/// both as they were.
 		/// </summary>
 		private void CmdDownload()
 		{
@@ -1797,8 +1806,12 @@ namespace Ixsalix
 
 			this.Open(dlg.Value, false);
 
-			this.app.CurrentFileName	= "";
-			this.app.CurrentPath		= curPath;
+			// Open names the file only when the download could be read.
+			if (this.app.CurrentFileName == dlg.Value)
+			{
+				this.app.CurrentFileName	= "";
+				this.app.CurrentPath		= curPath;
+			}
 			this.CmdRefresh();
 		}
 
@@ -2153,6 +2166,7 @@ namespace Ixsalix
 			{
 				this.graphicalPanelMain.ZoomPercent		= 1.0F;
 				this.graphicalPanelMain.Invalidate();
+				return;
 			}
 			this.graphicalPanelMain.ZoomPercent		= zoom + 0.1F;
 			this.graphicalPanelMain.Invalidate();
@@ -2166,6 +2180,7 @@ namespace Ixsalix
 			{
 				this.graphicalPanelMain.ZoomPercent		= 0.1F;
 				this.graphicalPanelMain.Invalidate();
+				return;
 			}
 			this.graphicalPanelMain.ZoomPercent		= zoom - 0.1F;
 			this.graphicalPanelMain.Invalidate();
@@ -2219,7 +2234,8 @@ namespace Ixsalix
 			int right				= (int) PrintableSize(doc.DefaultPageSettings).Width - left - doc.DefaultPageSettings.Margins.Right;
 			System.Drawing.Font	font			= new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 12.0F);
 			g.DrawString(doc.DocumentName, font, System.Drawing.Brushes.Black, 0.0F, PRINT_HEADER_TEXT_TOP);
-			g.DrawLine(new System.Drawing.Pen(System.Drawing.Brushes.Black), 0, PRINT_HEADER_LINE_TOP, right, PRINT_HEADER_LINE_TOP);
+			g.DrawLine(System.Drawing.Pens.Black, 0, PRINT_HEADER_LINE_TOP, right, PRINT_HEADER_LINE_TOP);
+			font.Dispose();
 		}
 
 		/// <summary>
@@ -2235,12 +2251,13 @@ namespace Ixsalix
 			int bottom				= (int) PrintableSize(doc.DefaultPageSettings).Height - top - doc.DefaultPageSettings.Margins.Bottom;
 
 			System.Drawing.Font	font			= new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 12.0F);
-			g.DrawLine(new System.Drawing.Pen(System.Drawing.Brushes.Black), 0, bottom + PRINT_FOOTER_LINE_TOP, right, bottom + PRINT_FOOTER_LINE_TOP);
+			g.DrawLine(System.Drawing.Pens.Black, 0, bottom + PRINT_FOOTER_LINE_TOP, right, bottom + PRINT_FOOTER_LINE_TOP);
 			string str				= String.Format("{0:dd-MMM-yyyy hh:mm:ss tt}", DateTime.Now);
 			g.DrawString(str, font, System.Drawing.Brushes.Black, 0.0F, (bottom + PRINT_FOOTER_TEXT_TOP));
 			str						= "Page " + this.page;
 			System.Drawing.SizeF	size	= g.MeasureString(str, font);
 			g.DrawString(str, font, System.Drawing.Brushes.Black, right - (int)size.Width, (bottom + PRINT_FOOTER_TEXT_TOP));
+			font.Dispose();
 		}
 
 		/// <summary>
@@ -2408,14 +2425,15 @@ namespace Ixsalix
 		}
 
 		/// <summary>
-		/// Returns false only on Cancel. Choosing No continues the action without saving.
+		/// Returns false on Cancel, and on Yes when the model was not saved (Save As cancelled or
+		/// the write failed). Choosing No continues the action without saving.
 		/// </summary>
 		private bool CheckForSave()
 		{
 			DialogResult	result		= this.app.DisplayYesNoCancel(this.Text, "The model has changed from the last time it was saved.  Do you want to save the model before you perform this action?");
 			if (result == DialogResult.Cancel) return false;
 			if (result == DialogResult.Yes) this.CmdSave();
-			return true;
+			return result == DialogResult.No || ! this.app.Dirty;
 		}
 
 		private void CheckForSaveOnExit()

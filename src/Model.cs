@@ -317,10 +317,7 @@ namespace Ixsalix
             XmlDocument doc = new XmlDocument();
             doc.AppendChild(doc.CreateXmlDeclaration("1.0", "", ""));
             doc.AppendChild(CreateXml(doc));
-            // Make sure the extension is still in the right place.
-            string ext = Application.GetExtension(fileName);
-            string newFileName = Application.ChangeFileName(fileName, Name+"."+ext);
-            doc.Save(newFileName);
+            doc.Save(fileName);
         }
 
         /// <summary>Loads the model from an XML file.</summary>

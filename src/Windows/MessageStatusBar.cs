@@ -34,6 +34,8 @@ namespace Ixsalix.Windows
 				this.labelMessage.Text = value;
 				// Blank text does not start the timer.
 				if (labelMessage.Text.Trim().Length == 0) return;
+				// Stopped first so that a new message gets the full display time.
+				timerMessage.Stop();
 				timerMessage.Start();
 			}
 		}

@@ -114,7 +114,7 @@ namespace Ixsalix.Windows
 		private void CmdOk()
 		{
 			// verify the required name field has data in it
-			if (textBoxName.Text.Length == 0) 
+			if (textBoxName.Text.Trim().Length == 0) 
 			{
 				MessageBox.Show("The model must have a name.", "Data Entry Error", 
 				                MessageBoxButtons.OK, MessageBoxIcon.Error);

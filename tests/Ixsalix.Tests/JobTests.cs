@@ -376,6 +376,12 @@ namespace Ixsalix.Tests
             With(form =>
             {
                 Decision(form);
+                string[] question = new string[1];
+                Ui.WhenMessage(question, DialogResult.Yes);
+                Ui.When(f => Ui.All(f).OfType<ComboBox>().Any(c => c.DropDownStyle == ComboBoxStyle.DropDown), f => Ui.Press(f, "Cancel"));
+                Ui.Click(form, "menuItemClose");
+                Assert.StartsWith("The model has changed", question[0]);
+                Assert.Equal(3, App(form).Model.Objects.Count);
                 Ui.WhenFile(file);
                 Ui.Click(form, "menuItemSaveAs");
                 Assert.Contains("<ValueName>Yes</ValueName>", File.ReadAllText(file));
@@ -390,8 +396,11 @@ namespace Ixsalix.Tests
                 Assert.Equal(new[] { "Approve", "Decline" }, age.Values.Select(v => v.Destination.Name));
                 Assert.True(age.Complete);
                 Assert.Equal(new[] { "Age" }, Tree(form, 0));
+                Ui.When<ModelDialog>(d => { Ui.Type(d, "textBoxName", "Bank"); Ui.Click(d, "buttonOk"); });
+                Ui.Click(form, "menuItemProperties");
                 Ui.Click(form, "menuItemSave");
                 Assert.Equal("File saved.", Status(form));
+                Assert.Contains("<Name>Bank</Name>", File.ReadAllText(file));
                 string broken = Path.Combine(folder, "broken.kbs");
                 File.WriteAllText(broken, "<Model><Name>");
                 string[] message = new string[1];
