@@ -1199,7 +1199,7 @@ namespace Ixsalix
 
 		private void MainForm_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
 		{
-			this.ActionExiting();
+			this.ActionExiting(e);
 		}
 
 		private void menuItemNew_Click(object sender, System.EventArgs e)
@@ -1459,13 +1459,14 @@ namespace Ixsalix
 		#region Action Methods
 
 		/// <summary>
-		/// Application settings are saved on every close, whether or not the model was saved.
+		/// Application settings are saved on every close, whether or not the model was saved. The
+		/// close is cancelled when Yes did not save the model.
 		/// </summary>
-		private void ActionExiting()
+		private void ActionExiting(System.Windows.Forms.FormClosingEventArgs e)
 		{
 			if (this.app.Dirty)
 			{
-				this.CheckForSaveOnExit();
+				e.Cancel = ! this.CheckForSaveOnExit();
 			}
 			this.app.SaveXml();
 		}
@@ -2436,10 +2437,11 @@ namespace Ixsalix
 			return result == DialogResult.No || ! this.app.Dirty;
 		}
 
-		private void CheckForSaveOnExit()
+		private bool CheckForSaveOnExit()
 		{
 			bool		result		= this.app.DisplayYesNoMessage(this.Text, "The model has changed from the last time it was saved.  Do you want to save the model before you perform this action?");
 			if (result == true) this.CmdSave();
+			return result == false || ! this.app.Dirty;
 		}
 
 		/// <summary>

@@ -590,6 +590,7 @@ namespace Ixsalix.Tests
             try
             {
                 string[] question = new string[1];
+                bool keptOpen = false;
                 Ui.Run(() =>
                 {
                     Ui.When<SplashDialog>(s => s.Close());
@@ -599,11 +600,17 @@ namespace Ixsalix.Tests
                         NewModel(form, "Loans");
                         AddAction(form, "Approve");
                         Ui.WhenMessage(question, DialogResult.Yes);
+                        Ui.When(d => Ui.All(d).OfType<ComboBox>().Any(c => c.DropDownStyle == ComboBoxStyle.DropDown), d => Ui.Press(d, "Cancel"));
+                        form.Close();
+                        keptOpen = form.Visible;
+                        if (! keptOpen) return;
+                        Ui.WhenMessage(question, DialogResult.Yes);
                         Ui.WhenFile(file);
                         Ui.Click(form, "menuItemExit");
                     });
                     Ui.Call(typeof(IxsalixMainForm).Assembly.GetType("Ixsalix.Program"), "Main");
                 });
+                Assert.True(keptOpen);
                 Assert.StartsWith("The model has changed", question[0]);
                 Assert.True(File.Exists(file));
                 Application next = new Application("Ixsalix", "1", System.Windows.Forms.Application.ExecutablePath);
