@@ -1521,30 +1521,22 @@ namespace Ixsalix
 
 			if (node.Tag is Action)
 			{
-				using (ActionDialog dlg			= new ActionDialog((Action)node.Tag))
+				if (((Action)node.Tag).ShowPropertiesDialog())
 				{
-					if (dlg.ShowDialog() == DialogResult.Cancel) return;
-					if (dlg.Changed)
-					{
-						this.app.Dirty				= true;
-						this.app.PushUndoStack(this.app.Model);
+					this.app.Dirty				= true;
+					this.app.PushUndoStack(this.app.Model);
 
-						node.Text					= ((Action)node.Tag).Name;
-					}
+					node.Text					= ((Action)node.Tag).Name;
 				}
 			}
 			else if (node.Tag is Condition)
 			{
-				using (ConditionDialog dlg		= new ConditionDialog((Condition)node.Tag))
+				if (((Condition)node.Tag).ShowPropertiesDialog())
 				{
-					if (dlg.ShowDialog() == DialogResult.Cancel) return;
-					if (dlg.Changed)
-					{
-						this.app.Dirty				= true;
-						this.app.PushUndoStack(this.app.Model);
+					this.app.Dirty				= true;
+					this.app.PushUndoStack(this.app.Model);
 
-						node.Text					= ((Condition)node.Tag).Name;
-					}
+					node.Text					= ((Condition)node.Tag).Name;
 				}
 			}
 
