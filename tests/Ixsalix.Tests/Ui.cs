@@ -50,11 +50,24 @@ namespace Ixsalix.Tests
                         foreach (Form f in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray()) f.DialogResult = DialogResult.Cancel;
                     };
                     watchdog.Start();
+                    // Mono posts the quit that ends Application.Run to the main window, and drops it
+                    // when that window is already gone. With no form shown on two ticks in a row the
+                    // quit is posted again with no main form, which sends it to Mono's own window.
+                    System.Windows.Forms.Timer quitter = new System.Windows.Forms.Timer();
+                    int idle = 0;
+                    quitter.Interval = 1000;
+                    quitter.Tick += (s, e) =>
+                    {
+                        idle = System.Windows.Forms.Application.OpenForms.Cast<Form>().Any(f => f.Visible) ? 0 : idle + 1;
+                        if (idle == 2) Quit();
+                    };
+                    quitter.Start();
                     try { body(); }
                     catch (Exception e) { error = e; }
                     finally
                     {
                         watchdog.Dispose();
+                        quitter.Dispose();
                         foreach (System.Windows.Forms.Timer t in watchers) t.Dispose();
                         watchers.Clear();
                         foreach (Form f in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray()) f.Dispose();
@@ -65,6 +78,14 @@ namespace Ixsalix.Tests
             }
             if (late) throw new TimeoutException("A dialog was still open after 30 s", error);
             if (error != null) throw new Exception(error.Message, error);
+        }
+
+        static void Quit()
+        {
+            Type thread = typeof(System.Windows.Forms.Application).GetNestedType("MWFThread", BindingFlags.NonPublic);
+            object current = thread.GetProperty("Current", Any).GetValue(null, null);
+            ((ApplicationContext)thread.GetProperty("Context", Any).GetValue(current, null)).MainForm = null;
+            System.Windows.Forms.Application.ExitThread();
         }
 
         /// <summary>Once a visible form matching the test is shown, runs answer on it.</summary>
