@@ -536,7 +536,7 @@ namespace Ixsalix
             {
                 return null;
             }
-            PushUndoStack2(this.redoStack[this.redoTos]);
+            PushUndoStackKeepingRedo(this.redoStack[this.redoTos]);
             return this.redoStack[this.redoTos--].Duplicate();
         }
 
@@ -598,14 +598,14 @@ namespace Ixsalix
         public void PushUndoStack(IApplicationData value)
         {
             ClearRedoStack();
-            PushUndoStack2(value);
+            PushUndoStackKeepingRedo(value);
         }
 
         /// <summary>
         /// Push without clearing redo; PopRedoStack uses it so redoing keeps the remaining redo
         /// entries.
         /// </summary>
-        private void PushUndoStack2(IApplicationData value)
+        private void PushUndoStackKeepingRedo(IApplicationData value)
         {
             int MAX_ENTRIES = UNDO_STACK_SIZE - 1;
 
@@ -747,9 +747,7 @@ namespace Ixsalix
 
                 if (files.Length > 0)
                 {
-                    string result = files[files.Length - 1];
-
-                    return result;
+                    return files[files.Length - 1];
                 }
             }
             else
@@ -903,7 +901,6 @@ namespace Ixsalix
 
             System.Drawing.Image image = null;
             System.Drawing.Graphics graphics = null;
-            System.Drawing.Pen pen = null;
 
             try
             {
@@ -911,7 +908,6 @@ namespace Ixsalix
                 // and reported as a failed save.
                 image = new System.Drawing.Bitmap(right, bottom);
                 graphics = System.Drawing.Graphics.FromImage(image);
-                pen = new System.Drawing.Pen(System.Drawing.Brushes.White);
                 graphics.FillRectangle(System.Drawing.Brushes.White, 0, 0, right, bottom);
 
                 this.model.Draw(graphics, 0, 0);
@@ -924,7 +920,6 @@ namespace Ixsalix
             }
             finally
             {
-                if (pen != null) pen.Dispose();
                 if (graphics != null) graphics.Dispose();
                 if (image != null) image.Dispose();
             }
