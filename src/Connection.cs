@@ -266,7 +266,7 @@ namespace Ixsalix
 			// Destination's top centre. Horizontal runs from Source's right edge, mid height, to
 			// Destination's left edge. Example: Left 10, Width 40, Top 20, Height 30 gives a
 			// horizontal start of (50, 35).
-			if (Model.VerticleOrientation)
+			if (Model.VerticalOrientation)
 			{	
 				coordinates[0] = Source.Left + (Source.Width / 2); 
 				coordinates[1] = Source.Top + Source.Height;
@@ -291,7 +291,7 @@ namespace Ixsalix
 
 			coordinates[2] = x; coordinates[3] = y;
 			
-			if (Model.VerticleOrientation)
+			if (Model.VerticalOrientation)
 			{	
 				coordinates[0] = Source.Left + (Source.Width / 2); 
 				coordinates[1] = Source.Top + Source.Height;

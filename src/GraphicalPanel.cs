@@ -124,7 +124,7 @@ namespace Ixsalix
             // With no button down, the pointer is tracked only to draw a pending connection.
             if (!MouseButtonDown)
             {
-                if (app.Model.ConntectionState == ConnectionState.WaitingForEnd)
+                if (app.Model.ConnectionState == ConnectionState.WaitingForEnd)
                 {
                     previousMousePos = new Point(lastMousePos.X, lastMousePos.Y);
                     lastMousePos = new Point(e.X, e.Y);
@@ -260,7 +260,7 @@ namespace Ixsalix
 
             // While a connection waits for its end, the view is redrawn on every move so the
             // pending line follows the pointer.
-            update = update || app.Model.ConntectionState == ConnectionState.WaitingForEnd;
+            update = update || app.Model.ConnectionState == ConnectionState.WaitingForEnd;
 
             if (update)
                 Refresh();
@@ -288,7 +288,7 @@ namespace Ixsalix
                 // control pixels.
                 if (obj.WithinBlock(lastMousePos, zoomPercent, HorizontalScroll.Value, VerticalScroll.Value) && obj.Selected)
                 {
-                    if (app.Model.ConntectionState == ConnectionState.WaitingForEnd || app.Model.ConntectionState == ConnectionState.WaitingForStart)
+                    if (app.Model.ConnectionState == ConnectionState.WaitingForEnd || app.Model.ConnectionState == ConnectionState.WaitingForStart)
                     {
                         // A non-empty message means the model rejected this step. The connection
                         // is then aborted and the message is reported.
@@ -333,7 +333,7 @@ namespace Ixsalix
                     update = true;
                     objectClicked = true;
 
-                    if (app.Model.ConntectionState == ConnectionState.WaitingForEnd || app.Model.ConntectionState == ConnectionState.WaitingForStart)
+                    if (app.Model.ConnectionState == ConnectionState.WaitingForEnd || app.Model.ConnectionState == ConnectionState.WaitingForStart)
                     {
                         message = app.Model.ProcessConnection(obj);
 
@@ -395,7 +395,7 @@ namespace Ixsalix
         private void GraphicalPanel_MouseDoubleClick(object sender, MouseEventArgs e)
         {
             // Properties cannot be edited while a connection is being drawn.
-            if (app.Model.ConntectionState != ConnectionState.Idle)
+            if (app.Model.ConnectionState != ConnectionState.Idle)
                 return;
 
             foreach (GraphicalObject obj in app.Model.Objects.Values)
@@ -580,9 +580,9 @@ namespace Ixsalix
                 // Escape leaves connection mode before a start block is chosen or after an illegal
                 // attempt. Once a start is chosen, it cancels only the pending connection and
                 // repaints to clear its line.
-                if (app.Model.ConntectionState == ConnectionState.WaitingForStart || app.Model.ConntectionState == ConnectionState.AbortedIllegal)
+                if (app.Model.ConnectionState == ConnectionState.WaitingForStart || app.Model.ConnectionState == ConnectionState.AbortedIllegal)
                     SendExitInfluence("");
-                else if (app.Model.ConntectionState == ConnectionState.WaitingForEnd)
+                else if (app.Model.ConnectionState == ConnectionState.WaitingForEnd)
                 {
                     app.Model.AbortConnection();
                     Invalidate();

@@ -158,13 +158,13 @@ namespace Ixsalix
                     case Model.PROPERTY_DESCRIPTION:
                         Description = node.InnerText;
                         break;
-                    // VerticleOrientation is static, so loading a model changes the orientation
+                    // VerticalOrientation is static, so loading a model changes the orientation
                     // for every Model in the process. bool.Parse accepts the "True"/"False" text
                     // that CreateXml writes. Unreadable text keeps the current value.
                     case PROPERTY_VERTICLE_ORIENTATION:
                         try
                         {
-                            VerticleOrientation = bool.Parse(node.InnerText);
+                            VerticalOrientation = bool.Parse(node.InnerText);
                         }
                         catch
                         {
@@ -244,16 +244,16 @@ namespace Ixsalix
         }
 
 
-        /// <summary>Gets or sets the model's verticle orientation flag.</summary>
+        /// <summary>Gets or sets the model's vertical orientation flag.</summary>
         private static bool verticalOrientation = true;
-        public static bool VerticleOrientation
+        public static bool VerticalOrientation
         {
             get { return verticalOrientation; }
             set { verticalOrientation = value; }
         }
 
         /// <summary>Gets the model's connection state.</summary>
-        public ConnectionState ConntectionState
+        public ConnectionState ConnectionState
         {
             get { return connectionState; }
         }
@@ -334,8 +334,7 @@ namespace Ixsalix
             // fail.
             Construct((XmlElement)doc.LastChild);
             // Although not part of serialization, we put the file name in the model name.
-            string name = Application.GetFilenameWithoutExtension(fileName);
-            Name = name;
+            Name = Application.GetFilenameWithoutExtension(fileName);
         }
 
         /// <summary>Clears the model of all its objects and connections (keeps options though).</summary>

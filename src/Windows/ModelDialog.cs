@@ -36,8 +36,8 @@ namespace Ixsalix.Windows
 			o = model;
 			textBoxName.Text = o.Name;
 			textBoxDescription.Text = o.Description;
-			radioButtonVertical.Checked = Model.VerticleOrientation;
-			radioButtonHorizontal.Checked = !Model.VerticleOrientation;
+			radioButtonVertical.Checked = Model.VerticalOrientation;
+			radioButtonHorizontal.Checked = !Model.VerticalOrientation;
 		}
 				
 		/// <summary>
@@ -93,12 +93,12 @@ namespace Ixsalix.Windows
 				o.Description = description;
 			}
 
-			// VerticleOrientation is static on Model, so this changes the end points of every
+			// VerticalOrientation is static on Model, so this changes the end points of every
 			// connection drawn afterwards.
-			if (Model.VerticleOrientation != vertical) 
+			if (Model.VerticalOrientation != vertical) 
 			{
 				changed = true;
-				Model.VerticleOrientation = radioButtonVertical.Checked;
+				Model.VerticalOrientation = radioButtonVertical.Checked;
 			}
 		}
 		/// <summary>

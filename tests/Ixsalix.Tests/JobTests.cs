@@ -169,9 +169,9 @@ namespace Ixsalix.Tests
                 Assert.Equal("The model must have a name.", message[0]);
                 Assert.Equal("Loans", App(form).Model.Name);
                 Assert.Equal("Who gets a loan", App(form).Model.Description);
-                Assert.False(Model.VerticleOrientation);
+                Assert.False(Model.VerticalOrientation);
                 Assert.True(Enabled(form, "menuItemAddCondition"));
-                Model.VerticleOrientation = true;
+                Model.VerticalOrientation = true;
             });
         }
 
@@ -246,7 +246,7 @@ namespace Ixsalix.Tests
                 Assert.Equal(GraphicalObject.COLOR_CONDITION, age.Color);
                 Ui.Call(Panel(form), "OnKeyDown", new KeyEventArgs(Keys.Escape));
                 Assert.Equal(ApplicationState.Editing, App(form).State);
-                Assert.Equal(ConnectionState.Idle, App(form).Model.ConntectionState);
+                Assert.Equal(ConnectionState.Idle, App(form).Model.ConnectionState);
             });
         }
 
