@@ -65,24 +65,24 @@ namespace Ixsalix
 			Pen pen = null;
 			Brush brush = null;
 			int[] start_end_points =this.GetStartAndEndPoints(x, y);
-			int handeArc_x = start_end_points[2], handeArc_y = start_end_points[3];
-			double slope = 0, hyp = 0;
+			int arrowHead_x = start_end_points[2], arrowHead_y = start_end_points[3];
+			double slope = 0, deltaX = 0;
 			
-			pen = new Pen(Color.Red, (float)(selected ? 3 : 1));
+			pen = new Pen(Color.Red, selected ? 3 : 1);
 			brush = Brushes.Red;
 			g.DrawLine(pen, start_end_points[0], start_end_points[1], 
 			           start_end_points[2], start_end_points[3]);
 			pen.Dispose();
 			
 			// the influnce arrow is draw seperately from the connections
-			Rectangle rect = new Rectangle(handeArc_x - 25, handeArc_y - 25, 50, 50);
+			Rectangle rect = new Rectangle(arrowHead_x - 25, arrowHead_y - 25, 50, 50);
 			float arc_start = 0;
-			// This holds the change in x, not a hypotenuse. Atan only returns -90..90 degrees, so
-			// its sign decides whether the wedge is turned 180 degrees.
-			hyp = start_end_points[2] - start_end_points[0];
-			slope = (start_end_points[3] - start_end_points[1])/hyp;
-			arc_start = (float) RadiansToDegrees(Math.Atan(slope));
-			if (hyp >= 0)
+			// Atan only returns -90..90 degrees, so the sign of the change in x decides whether the
+			// wedge is turned 180 degrees.
+			deltaX = start_end_points[2] - start_end_points[0];
+			slope = (start_end_points[3] - start_end_points[1])/deltaX;
+			arc_start = RadiansToDegrees(Math.Atan(slope));
+			if (deltaX >= 0)
 			{
 				// The wedge's point sits on the line end and opens back toward Source. Example: a
 				// horizontal line going right gives arc_start 0 and a pie from 165 to 195 degrees.
@@ -115,8 +115,8 @@ namespace Ixsalix
 			Pen pen = null;
 			Brush brush = null;
 			int[] start_end_points = GetStartAndEndPoints();
-			int handeArc_x = start_end_points[2], handeArc_y = start_end_points[3];
-			double slope = 0, hyp = 0;
+			int arrowHead_x = start_end_points[2], arrowHead_y = start_end_points[3];
+			double slope = 0, deltaX = 0;
 			
 			if (this.selected) 
 			{
@@ -125,7 +125,7 @@ namespace Ixsalix
 			}
 			else 
 			{
-				pen = new Pen(Color.Black, (float)(selected ? 3 : 1));
+				pen = new Pen(Color.Black, selected ? 3 : 1);
 				brush = Brushes.Black;
 			}
 	
@@ -133,20 +133,20 @@ namespace Ixsalix
 			start_end_points[1] -= offSetY;
 			start_end_points[2] -= offSetX;
 			start_end_points[3] -= offSetY;
-			handeArc_x -= offSetX;
-			handeArc_y -= offSetY;
+			arrowHead_x -= offSetX;
+			arrowHead_y -= offSetY;
 			
 			g.DrawLine(pen, start_end_points[0], start_end_points[1], 
 			           start_end_points[2], start_end_points[3]);
 			pen.Dispose();
 			       
 			// the influnce arrow is draw seperately from the connections
-			Rectangle rect = new Rectangle(handeArc_x - 25, handeArc_y - 25, 50, 50);
+			Rectangle rect = new Rectangle(arrowHead_x - 25, arrowHead_y - 25, 50, 50);
 			float arc_start = 0;
-			hyp = start_end_points[2] - start_end_points[0];
-			slope = (start_end_points[3] - start_end_points[1])/hyp;
-			arc_start = (float) RadiansToDegrees(Math.Atan(slope));
-			if (hyp >= 0)
+			deltaX = start_end_points[2] - start_end_points[0];
+			slope = (start_end_points[3] - start_end_points[1])/deltaX;
+			arc_start = RadiansToDegrees(Math.Atan(slope));
+			if (deltaX >= 0)
 			{
 				g.FillPie(brush, rect, 165 + arc_start, 30);
 			}
@@ -259,7 +259,6 @@ namespace Ixsalix
 		// Different end points are determined by the selected connectivity type 
 		private int[] GetStartAndEndPoints() 
 		{
-			Pen pen = new Pen(Color.Black , (float)(selected ? 3 : 1));
 			int[] coordinates = new int[4];
 
 			// Returns start x, start y, end x, end y. Vertical runs from Source's bottom centre to
@@ -286,7 +285,6 @@ namespace Ixsalix
 
 		private int[] GetStartAndEndPoints(int x, int y)
 		{
-			Pen pen = new Pen(Color.Black , (float)(selected ? 3 : 1));
 			int[] coordinates = new int[4];
 
 			coordinates[2] = x; coordinates[3] = y;
