@@ -276,14 +276,10 @@ namespace Ixsalix
             lastMousePos = new Point(e.X, e.Y);
             previousMousePos = new Point(e.X, e.Y);
 
-            GraphicalObject obj;
-
             // Clicking a block or connection that is already selected returns early and keeps the
             // whole selection, so the drag that follows moves every selected object.
-            foreach (GraphicalObject o in app.Model.Objects.Values)
+            foreach (GraphicalObject obj in app.Model.Objects.Values)
             {
-                obj = o;
-
                 // Hit tests receive the zoom and scroll offsets because mouse positions are in
                 // control pixels.
                 if (obj.WithinBlock(lastMousePos, zoomPercent, HorizontalScroll.Value, VerticalScroll.Value) && obj.Selected)
@@ -323,10 +319,8 @@ namespace Ixsalix
             // A hit selects the object. A miss clears its selection unless Ctrl or Shift is held,
             // which adds to the selection. A repaint is requested only when some selection state
             // changed.
-            foreach (GraphicalObject o in app.Model.Objects.Values)
+            foreach (GraphicalObject obj in app.Model.Objects.Values)
             {
-                obj = o;
-
                 if (obj.WithinBlock(lastMousePos, zoomPercent, HorizontalScroll.Value, VerticalScroll.Value))
                 {
                     obj.Selected = true;
@@ -432,10 +426,7 @@ namespace Ixsalix
 
         private void GraphicalPanel_Paint(object sender, PaintEventArgs e)
         {
-            Point[] points;
-
             Font printAreaFont = new Font("Times New Roman", 12);
-            Brush printAreaBrush = new SolidBrush(Color.Red);
 
             Pen gridPen = new Pen(Brushes.Silver, 1.0f);
 
@@ -476,7 +467,7 @@ namespace Ixsalix
                         e.Graphics.DrawRectangle(gridPen, j, i, PrintAreaSize.Width,
                             PrintAreaSize.Height);
                         e.Graphics.DrawString(pageCaption, printAreaFont, Brushes.Silver,
-                            (float)j, (float)i);
+                            j, i);
 
                         k++;
                     }
@@ -485,16 +476,15 @@ namespace Ixsalix
 
             // Turns the last mouse position into model coordinates for the pending connection
             // line. With zoom 2, mouse X 100 and scroll 50, this gives 100 / 2 + 50 / 2 = 75.
-            points = new Point[] { new Point(
+            Point point = new Point(
                 (int)(lastMousePos.X / zoomPercent),
-                (int)(lastMousePos.Y / zoomPercent)) };
+                (int)(lastMousePos.Y / zoomPercent));
 
             app.Model.Draw(e.Graphics,
-                points[0].X + (int)(HorizontalScroll.Value / zoomPercent),
-                points[0].Y + (int)(VerticalScroll.Value / zoomPercent));
+                point.X + (int)(HorizontalScroll.Value / zoomPercent),
+                point.Y + (int)(VerticalScroll.Value / zoomPercent));
 
             printAreaFont.Dispose();
-            printAreaBrush.Dispose();
             gridPen.Dispose();
             tempMatrix.Dispose();
         }
