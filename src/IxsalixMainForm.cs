@@ -45,7 +45,7 @@ namespace Ixsalix
 		private Application		app;
 		private TreeNode		actionNode;
 		private TreeNode		conditionNode;
-		private int				splitterDifference;
+		private int				splitterDistance;
 		private Dictionary<string, GraphicalObject> pasteBufferObjects;
 		// The state the run tab was entered from, Initial when no model is open.
 		private ApplicationState	designState;
@@ -1162,7 +1162,7 @@ namespace Ixsalix
 
 			this.app						= new Application(this.Text, System.Windows.Forms.Application.ProductVersion, System.Windows.Forms.Application.ExecutablePath);
 			this.app.LoadXml();
-			this.splitterDifference			= IxsalixMainForm.SPLITTER_DISTANCE;
+			this.splitterDistance			= IxsalixMainForm.SPLITTER_DISTANCE;
 			this.splitContainerMain.SplitterDistance = IxsalixMainForm.SPLITTER_DISTANCE;
 
 			this.conditionNode				= new TreeNode("Conditions",IxsalixMainForm.TREE_NODE_FOLDER, IxsalixMainForm.TREE_NODE_FOLDER);
@@ -1709,10 +1709,8 @@ namespace Ixsalix
 
 			// We need to loop through to find all the items that are selected.
 			List<string> deleteKeys	= new List<string>();
-			string key				= "";
-			foreach (string objKey in this.app.Model.Objects.Keys)
+			foreach (string key in this.app.Model.Objects.Keys)
 			{
-				key						= objKey;
 				if (this.app.Model.Objects[key].Selected)
 				{
 					deleteKeys.Add(key);
@@ -1722,8 +1720,7 @@ namespace Ixsalix
 			// Kaboom.
 			foreach (string deleteKey in deleteKeys)
 			{
-				key						= deleteKey;
-				this.app.Model.Objects.Remove(key);
+				this.app.Model.Objects.Remove(deleteKey);
 				dirty				= true;
 			}
 
@@ -1745,17 +1742,17 @@ namespace Ixsalix
 				}
 			}
 
-			// Check to see that all the meta are pointing at something.
-			for (int indexMeta=0; indexMeta<this.app.Model.Conditions.Count; ++indexMeta)
+			// Check to see that all the conditions are pointing at something.
+			for (int indexCondition=0; indexCondition<this.app.Model.Conditions.Count; ++indexCondition)
 			{
-				for (int indexValue=0; indexValue<this.app.Model.Conditions[indexMeta].Values.Count; ++indexValue)
+				for (int indexValue=0; indexValue<this.app.Model.Conditions[indexCondition].Values.Count; ++indexValue)
 				{
-					if (this.app.Model.Conditions[indexMeta].Values[indexValue].Destination == null) continue;
-					if (! this.app.Model.Objects.ContainsKey(this.app.Model.Conditions[indexMeta].Values[indexValue].Destination.Id))
+					if (this.app.Model.Conditions[indexCondition].Values[indexValue].Destination == null) continue;
+					if (! this.app.Model.Objects.ContainsKey(this.app.Model.Conditions[indexCondition].Values[indexValue].Destination.Id))
 					{
-						this.app.Model.Conditions[indexMeta].Values[indexValue].Destination	= null;
-						this.app.Model.Conditions[indexMeta].ValueIds[indexValue]				= "";
-						this.app.Model.Conditions[indexMeta].ExamineComplete();
+						this.app.Model.Conditions[indexCondition].Values[indexValue].Destination	= null;
+						this.app.Model.Conditions[indexCondition].ValueIds[indexValue]				= "";
+						this.app.Model.Conditions[indexCondition].ExamineComplete();
 						dirty							= true;
 					}
 				}
@@ -1910,7 +1907,7 @@ namespace Ixsalix
 				if (! this.CheckForSave()) return;
 			}
 
-			string filename			= this.app.AcquireOpenFileName("Open Decision Model", "", "Knowledge Base (*.kbs)|*.kbs|All Files (*.*)|*.*");
+			string filename			= this.app.AcquireOpenFileName("Open Decision Model", "", Application.FILE_FILTER);
 			if (filename.Length == 0) return;
 			// Open drops the file from the recent list again if it cannot be read.
 			this.app.PushRecentFilesStack(filename);
@@ -1923,7 +1920,7 @@ namespace Ixsalix
 		{
 			// Each paste adds fresh copies of the buffer, so the buffer itself is never handed to
 			// the model and can be pasted again.
-			GraphicalObject graphicalObject		= (GraphicalObject)null;
+			GraphicalObject graphicalObject		= null;
 			Dictionary<string, GraphicalObject> tempBuffer		= new Dictionary<string, GraphicalObject>();
 
 			foreach (GraphicalObject obj in this.pasteBufferObjects.Values)
@@ -2094,11 +2091,10 @@ namespace Ixsalix
 
 		private void CmdSaveAs()
 		{
-			string filename			= this.app.AcquireSaveFileName("Save Expert Model", this.app.CurrentFileName, this.app.Model.Name + ".kbs", "Knowledge Base (*.kbs)|*.kbs|All Files (*.*)|*.*");
+			string filename			= this.app.AcquireSaveFileName("Save Expert Model", this.app.CurrentFileName, this.app.Model.Name + ".kbs", Application.FILE_FILTER);
 			if (filename.Length > 0)
 			{
-				string name				= Ixsalix.Application.GetFilenameWithoutExtension(filename);
-				this.app.Model.Name		= name;
+				this.app.Model.Name		= Ixsalix.Application.GetFilenameWithoutExtension(filename);
 				this.app.CurrentFileName= filename;
 				this.CmdSave();
 			}
@@ -2113,9 +2109,9 @@ namespace Ixsalix
 
 		private void CmdSelectAll()
 		{
-			foreach (GraphicalObject model in this.app.Model.Objects.Values)
+			foreach (GraphicalObject obj in this.app.Model.Objects.Values)
 			{
-				model.Selected		= true;
+				obj.Selected		= true;
 			}
 
 			this.graphicalPanelMain.Invalidate();
@@ -2131,13 +2127,13 @@ namespace Ixsalix
 			if (this.menuItemShowTree.Checked)
 			{
 				this.treeViewMain.Visible				= false;
-				this.splitterDifference					= this.splitContainerMain.SplitterDistance;
+				this.splitterDistance					= this.splitContainerMain.SplitterDistance;
 				this.splitContainerMain.SplitterDistance= 0;
 			}
 			else
 			{
 				this.treeViewMain.Visible				= true;
-				this.splitContainerMain.SplitterDistance= this.splitterDifference;
+				this.splitContainerMain.SplitterDistance= this.splitterDistance;
 			}
 			this.menuItemShowTree.Checked				= ! this.menuItemShowTree.Checked;
 		}
@@ -2543,22 +2539,20 @@ namespace Ixsalix
 				// Pass one. Each object gets a new id, and every condition in the buffer that
 				// names the old id in ValueIds is rewritten to the new one. Slots are rewritten,
 				// never removed, so ValueIds stays index-aligned with Values.
-				GraphicalObject graph	= obj;
-
 				// Save the old id for future use.
-				oldId					= graph.Id;
+				oldId					= obj.Id;
 
 				// Create the new id.
-				graph.Id				= GraphicalObject.CreateId();
+				obj.Id				= GraphicalObject.CreateId();
 
 				// Move it down and over a bit so we can see it on the diagram.
-				graph.Left				+= 20;
+				obj.Left				+= 20;
 				// The offset adds up. Each pass through this method moves the same objects another
 				// 20, so repeated pastes land at +20, +40, +60 from the original.
-				graph.Top				+= 20;
+				obj.Top				+= 20;
 
 				// Put it in a temp buffer, since we can't fiddle with the one we are looping over.
-				tempBuffer.Add(graph.Id, graph);
+				tempBuffer.Add(obj.Id, obj);
 
 				// Go through each condition to clean up the destinations.
 				foreach (GraphicalObject obj2 in buffer.Values)
@@ -2575,7 +2569,7 @@ namespace Ixsalix
 						}
 						else if (condition.ValueIds[index] == oldId)
 						{
-							condition.ValueIds[index]	= graph.Id;
+							condition.ValueIds[index]	= obj.Id;
 						}
 					}
 				}
@@ -2584,10 +2578,9 @@ namespace Ixsalix
 			// We need to loop through to find our destinations that need updating.
 			foreach (GraphicalObject obj in buffer.Values)
 			{
-				GraphicalObject graph					= obj;
-				if (graph is Action) continue;
+				if (obj is Action) continue;
 				
-				condition							= (Condition) graph;
+				condition							= (Condition) obj;
 				for (int index=0; index<condition.ValueIds.Count; ++index)
 				{
 					if (tempBuffer.ContainsKey(condition.ValueIds[index]))
