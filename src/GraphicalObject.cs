@@ -442,9 +442,9 @@ namespace Ixsalix
             Construct(doc.LastChild as XmlElement);
         }
 
-        public virtual void Draw (Graphics g, Model component)
+        public virtual void Draw (Graphics g, Model model)
         {
-            Draw(g, component, 0, 0);
+            Draw(g, model, 0, 0);
             if (Selected == true)
             {
                 Pen pen = new Pen(SELECTED_BRUSH, 1);
@@ -458,7 +458,7 @@ namespace Ixsalix
         /// line of 120 px, width becomes 64 + 10 + 120 = 194. The text box then spans 130 px to the
         /// right of the image. Lines sit at top, then top + font height + 5, then twice that.
         /// </summary>
-        public virtual void Draw(Graphics g, Model component, int offSetX, int offSetY)
+        public virtual void Draw(Graphics g, Model model, int offSetX, int offSetY)
         {
             SizeF s = new SizeF(0, 0);
             Font drawFont = new Font(TEXT_FONT_NAME, TEXT_SIZE);

@@ -10,7 +10,7 @@ namespace Ixsalix.Windows
 	/// </summary>
 	public class ActionDialog : Form
 	{
-		private Action o;
+		private Action action;
 		private bool changed;
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.TextBox textBoxName;
@@ -33,10 +33,10 @@ namespace Ixsalix.Windows
 		public ActionDialog(Action action): this()
 		{
 			changed = false;
-			o = action;
-			textBoxName.Text = o.Name;
-			textBoxPrompt.Text = o.Prompt;
-			textBoxDescription.Text = o.Description;
+			this.action = action;
+			textBoxName.Text = action.Name;
+			textBoxPrompt.Text = action.Prompt;
+			textBoxDescription.Text = action.Description;
 		}
 
 		/// <summary>
@@ -78,25 +78,25 @@ namespace Ixsalix.Windows
 			string prompt = textBoxPrompt.Text.Trim();
 			string description = textBoxDescription.Text.Trim();
 
-			if (o.Name != name)
+			if (action.Name != name)
 			{
 				changed = true;
-				o.Name = name;
+				action.Name = name;
 			}
 
-			if (o.Prompt != prompt)
+			if (action.Prompt != prompt)
 			{
 				changed = true;
-				o.Prompt = prompt;
+				action.Prompt = prompt;
 			}
 
-			if (o.Description != description)
+			if (action.Description != description)
 			{
 				changed = true;
-				o.Description = description;
+				action.Description = description;
 			}
 
-			o.CreateLinesForGraphics();
+			action.CreateLinesForGraphics();
 		}
 		/// <summary>
 		/// CmdCancel

@@ -12,7 +12,7 @@ namespace Ixsalix.Windows
 	/// </summary>
 	public class ConditionDialog : Form
 	{
-		private Condition o;
+		private Condition condition;
 		private bool changed;
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.TextBox textBoxName;
@@ -40,11 +40,11 @@ namespace Ixsalix.Windows
 		public ConditionDialog(Condition condition): this()
 		{
 			changed = false;
-			o = condition;
-			textBoxName.Text = o.Name;
-			textBoxPrompt.Text = o.Prompt;
-			textBoxDescription.Text = o.Description;
-			foreach (Connection value in o.Values)
+			this.condition = condition;
+			textBoxName.Text = condition.Name;
+			textBoxPrompt.Text = condition.Prompt;
+			textBoxDescription.Text = condition.Description;
+			foreach (Connection value in condition.Values)
 			{
 				listBoxValues.Items.Add(value.Text);
 			}
@@ -99,58 +99,58 @@ namespace Ixsalix.Windows
 			string prompt = textBoxPrompt.Text.Trim();
 			string description = textBoxDescription.Text.Trim();
 
-			if (o.Name != name)
+			if (condition.Name != name)
 			{
 				changed = true;
-				o.Name = name;
+				condition.Name = name;
 			}
 
-			if (o.Prompt != prompt)
+			if (condition.Prompt != prompt)
 			{
 				changed = true;
-				o.Prompt = prompt;
+				condition.Prompt = prompt;
 			}
 
-			if (o.Description != description)
+			if (condition.Description != description)
 			{
 				changed = true;
-				o.Description = description;
+				condition.Description = description;
 			}
 
 			List<Connection> values = new List<Connection>();
 			List<String> valueIds = new List<String>();
 			foreach (string text in listBoxValues.Items)
 			{
-				int index = o.Values.FindIndex(delegate(Connection c) { return c.Text == text; });
+				int index = condition.Values.FindIndex(delegate(Connection c) { return c.Text == text; });
 				if (index < 0)
 				{
 					Connection value = new Connection();
-					value.Source = o;
+					value.Source = condition;
 					value.Text = text;
 					values.Add(value);
 					valueIds.Add("");
 				}
 				else
 				{
-					values.Add(o.Values[index]);
-					valueIds.Add(o.ValueIds[index]);
+					values.Add(condition.Values[index]);
+					valueIds.Add(condition.ValueIds[index]);
 				}
 				if (index != values.Count - 1)
 				{
 					changed = true;
 				}
 			}
-			if (values.Count != o.Values.Count)
+			if (values.Count != condition.Values.Count)
 			{
 				changed = true;
 			}
-			o.Values.Clear();
-			o.Values.AddRange(values);
-			o.ValueIds.Clear();
-			o.ValueIds.AddRange(valueIds);
+			condition.Values.Clear();
+			condition.Values.AddRange(values);
+			condition.ValueIds.Clear();
+			condition.ValueIds.AddRange(valueIds);
 
-			o.CreateLinesForGraphics();
-			o.ExamineComplete();
+			condition.CreateLinesForGraphics();
+			condition.ExamineComplete();
 		}
 		/// <summary>
 		/// Adds the typed value to the list. Blank text is ignored and a value already in the list

@@ -9,7 +9,7 @@ namespace Ixsalix.Windows
 {
 	public class ModelDialog : Form
 	{
-		private Model o;
+		private Model model;
 		private bool changed;
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.TextBox textBoxName;
@@ -33,9 +33,9 @@ namespace Ixsalix.Windows
 		public ModelDialog(Model model): this() 
 		{
 			changed = false;
-			o = model;
-			textBoxName.Text = o.Name;
-			textBoxDescription.Text = o.Description;
+			this.model = model;
+			textBoxName.Text = model.Name;
+			textBoxDescription.Text = model.Description;
 			radioButtonVertical.Checked = Model.VerticalOrientation;
 			radioButtonHorizontal.Checked = !Model.VerticalOrientation;
 		}
@@ -81,16 +81,16 @@ namespace Ixsalix.Windows
 			string description = textBoxDescription.Text.Trim();
 			bool vertical = radioButtonVertical.Checked;
 			
-			if (o.Name != name) 
+			if (model.Name != name) 
 			{
 				changed = true;
-				o.Name = name;
+				model.Name = name;
 			}
 
-			if (o.Description != description) 
+			if (model.Description != description) 
 			{
 				changed = true;
-				o.Description = description;
+				model.Description = description;
 			}
 
 			// VerticalOrientation is static on Model, so this changes the end points of every
