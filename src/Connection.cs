@@ -102,7 +102,7 @@ namespace Ixsalix
 			// Midpoint with integer division. The label's top-left corner sits there.
 			int center_x = start_end_points[0] + ((start_end_points[2] - start_end_points[0]) / 2);
 			int center_y = start_end_points[1] + ((start_end_points[3] - start_end_points[1]) / 2);
-			Font font = new Font(GraphicalObject.TEXT_FONT_NAME, 10.0f);
+			Font font = new Font(GraphicalObject.TEXT_FONT_NAME, GraphicalObject.TEXT_SIZE);
 			g.DrawString(Text, font, brush, center_x, center_y);
 			font.Dispose();
 		}
@@ -161,7 +161,7 @@ namespace Ixsalix
 			}
 			int center_x = start_end_points[0] + ((start_end_points[2] - start_end_points[0])/2);
 			int center_y = start_end_points[1] + ((start_end_points[3] - start_end_points[1])/2);
-			Font font = new Font(GraphicalObject.TEXT_FONT_NAME, 10.0f);
+			Font font = new Font(GraphicalObject.TEXT_FONT_NAME, GraphicalObject.TEXT_SIZE);
 			g.DrawString(Text, font, brush, center_x, center_y);
 			font.Dispose();
 		}

@@ -173,7 +173,7 @@ namespace Ixsalix
                         break;
                     // An entry that fails to load is dropped without a message, and loading goes
                     // on with the rest.
-                    case "Action":
+                    case Action.CLASS_NAME:
                         try
                         {
                             act = new Action(node);
@@ -187,7 +187,7 @@ namespace Ixsalix
                             // DO NOTHING
                         }
                         break;
-                    case "Condition":
+                    case Condition.CLASS_NAME:
                         try
                         {
                             cond = new Condition(node);
@@ -802,7 +802,7 @@ namespace Ixsalix
         private Condition GetStart()
         {
             // zero is by default.
-            bool[] values = new bool[conditions.Count];
+            bool[] isDestination = new bool[conditions.Count];
             // Starts that have unconnected values are not allowed.
             bool AllComplete = true;
             // So, first we're going to populate a boolean array indicating whether a condition is a destination or not.
@@ -812,7 +812,7 @@ namespace Ixsalix
             for (; i < conditions.Count; i++)
             {
                 indices.Add(conditions[i].Id, i);
-                values[i] = false;
+                isDestination[i] = false;
                 // Examine each condition to see if its complete.
                 conditions[i].ExamineComplete();
                 if (!conditions[i].Complete)
@@ -830,7 +830,7 @@ namespace Ixsalix
                     // Skip over actions.
                     if (conditions[i].Values[j].Destination is Action)
                         continue;
-                        values[indices[conditions[i].Values[j].Destination.Id]] = true;
+                        isDestination[indices[conditions[i].Values[j].Destination.Id]] = true;
                 }
             }
             // Now, we need to figure out what remains.
@@ -838,9 +838,9 @@ namespace Ixsalix
             // Exactly one unmarked condition is the start. For example, with A→B, A→C and B→C,
             // only A stays false. Two unmarked conditions return null. So does a cycle that marks
             // every condition.
-            for (i = 0; i < values.Length; i++)
+            for (i = 0; i < isDestination.Length; i++)
             {
-                if (!values[i])
+                if (!isDestination[i])
                 {
                     if (start == -1)
                         start = i;
